@@ -2,6 +2,7 @@
 // display and power hardware that the real service commands.
 using Ixvevo.Bridge.Client;
 using Ixvevo.Bridge.Client.SDKs.PowerManagerSDK.Enums;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
@@ -61,7 +62,7 @@ namespace BridgeService
 
         private static RpcClientResult Answer(bool state)
         {
-            return new RpcClientResult { Status = PowerManagerErrors.HpHsaSuccess, Message = new JObject { ["result"] = state ? "true" : "false" }.ToString() };
+            return new RpcClientResult { Status = PowerManagerErrors.HpHsaSuccess, Message = new JObject { ["result"] = state ? "true" : "false" }.ToString(Formatting.None) };
         }
 
         // A set for a feature the machine lacks fails; ED and ELP have no feature flag.
