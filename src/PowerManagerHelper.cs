@@ -435,9 +435,8 @@ namespace Ixvevo.Bridge.Client.SDKs.PowerManagerSDK
         /// <returns>string</returns>
         public static async Task<string> GetIfVaribrightSupports()
         {
-            // The variable name is reused from the OPST methods, but this method sends
-            // GET_VARIBRIGHT_SUPPORT (id 13).
-            var getOPSTSupport = "";
+            // Sends GET_VARIBRIGHT_SUPPORT (id 13).
+            var getVaribrightSupport = "";
             String commandParameterJsonString = JsonConvert.SerializeObject("{}");
 
             var con = client.OpenConnection();
@@ -453,11 +452,11 @@ namespace Ixvevo.Bridge.Client.SDKs.PowerManagerSDK
                     String resultParseString = (string)JObject.Parse(result.Message)["result"];
                     if (!String.IsNullOrEmpty(resultParseString))
                     {
-                        getOPSTSupport = resultParseString;
+                        getVaribrightSupport = resultParseString;
                     }
                     else
                     {
-                        getOPSTSupport = result.Status.ToString();
+                        getVaribrightSupport = result.Status.ToString();
                     }
                 }
                 else
@@ -470,9 +469,9 @@ namespace Ixvevo.Bridge.Client.SDKs.PowerManagerSDK
             else
             {
                 // A connection failure is returned as text, not thrown.
-                getOPSTSupport = "failed to connect with result: " + con.ToString();
+                getVaribrightSupport = "failed to connect with result: " + con.ToString();
             }
-            return getOPSTSupport;
+            return getVaribrightSupport;
         }
 
         /// <summary>
@@ -530,7 +529,7 @@ namespace Ixvevo.Bridge.Client.SDKs.PowerManagerSDK
         {
             // Sends GET_OLED_SUPPORT (id 10), which is distinct from GetIfSystemSupportsOled (id
             // 4).
-            var getOPSTSupport = "";
+            var isOLEDSupported = "";
             string commandParameterJsonString = JsonConvert.SerializeObject("{}");
 
             var con = client.OpenConnection();
@@ -546,11 +545,11 @@ namespace Ixvevo.Bridge.Client.SDKs.PowerManagerSDK
                     String resultParseString = (string)JObject.Parse(result.Message)["result"];
                     if (!String.IsNullOrEmpty(resultParseString))
                     {
-                        getOPSTSupport = resultParseString;
+                        isOLEDSupported = resultParseString;
                     }
                     else
                     {
-                        getOPSTSupport = result.Status.ToString();
+                        isOLEDSupported = result.Status.ToString();
                     }
                 }
                 else
@@ -563,9 +562,9 @@ namespace Ixvevo.Bridge.Client.SDKs.PowerManagerSDK
             else
             {
                 // A connection failure is returned as text, not thrown.
-                getOPSTSupport = "failed to connect with result: " + con.ToString();
+                isOLEDSupported = "failed to connect with result: " + con.ToString();
             }
-            return getOPSTSupport;
+            return isOLEDSupported;
         }
 
         /// <summary>
