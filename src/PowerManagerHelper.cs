@@ -346,7 +346,7 @@ namespace Ixvevo.Bridge.Client.SDKs.PowerManagerSDK
         {
             // Sends GET_IF_SYSTEM_SUPPORTS_OLED (id 4), which is a different command from
             // GET_OLED_SUPPORT (id 10) used by IsOledSupported.
-            var GetOLEDSupportResult = "";
+            var getOLEDSupportResult = "";
             String commandParameterJsonString = JsonConvert.SerializeObject("{}");
 
             var con = client.OpenConnection();
@@ -361,11 +361,11 @@ namespace Ixvevo.Bridge.Client.SDKs.PowerManagerSDK
                     String resultParseString = (string)JObject.Parse(result.Message)["result"];
                     if (!String.IsNullOrEmpty(resultParseString))
                     {
-                        GetOLEDSupportResult = resultParseString;
+                        getOLEDSupportResult = resultParseString;
                     }
                     else
                     {
-                        GetOLEDSupportResult = result.Status.ToString();
+                        getOLEDSupportResult = result.Status.ToString();
                     }
                 }
                 else
@@ -378,9 +378,9 @@ namespace Ixvevo.Bridge.Client.SDKs.PowerManagerSDK
             else
             {
                 // A connection failure is returned as text, not thrown.
-                GetOLEDSupportResult = "failed to connect with result: " + con.ToString();
+                getOLEDSupportResult = "failed to connect with result: " + con.ToString();
             }
-            return GetOLEDSupportResult;
+            return getOLEDSupportResult;
         }
 
         /// <summary>
@@ -575,7 +575,7 @@ namespace Ixvevo.Bridge.Client.SDKs.PowerManagerSDK
         {
             // On and off are separate command ids (11 and 12) rather than a single command with a
             // flag.
-            var SetOledPowerSaving = "";
+            var setOLEDPowerSaving = "";
             string commandParameterJsonString = JsonConvert.SerializeObject("{}");
 
             var con = client.OpenConnection();
@@ -591,11 +591,11 @@ namespace Ixvevo.Bridge.Client.SDKs.PowerManagerSDK
                     String resultParseString = (string)JObject.Parse(result.Message)["result"];
                     if (!String.IsNullOrEmpty(resultParseString))
                     {
-                        SetOledPowerSaving = resultParseString;
+                        setOLEDPowerSaving = resultParseString;
                     }
                     else
                     {
-                        SetOledPowerSaving = result.Status.ToString();
+                        setOLEDPowerSaving = result.Status.ToString();
                     }
                 }
                 else
@@ -608,9 +608,9 @@ namespace Ixvevo.Bridge.Client.SDKs.PowerManagerSDK
             else
             {
                 // A connection failure is returned as text, not thrown.
-                SetOledPowerSaving = "failed to connect with result: " + con.ToString();
+                setOLEDPowerSaving = "failed to connect with result: " + con.ToString();
             }
-            return SetOledPowerSaving;
+            return setOLEDPowerSaving;
         }
 
         /// <summary>
@@ -620,7 +620,7 @@ namespace Ixvevo.Bridge.Client.SDKs.PowerManagerSDK
         public static async Task<string> SetOLEDPowerSavingOff()
         {
             // Sends SET_OLED_POWERSAVE_OFF (id 12), the counterpart of id 11.
-            var SetOledPowerSaving = "";
+            var setOLEDPowerSaving = "";
             string commandParameterJsonString = JsonConvert.SerializeObject("{}");
 
             var con = client.OpenConnection();
@@ -636,11 +636,11 @@ namespace Ixvevo.Bridge.Client.SDKs.PowerManagerSDK
                     String resultParseString = (string)JObject.Parse(result.Message)["result"];
                     if (!String.IsNullOrEmpty(resultParseString))
                     {
-                        SetOledPowerSaving = resultParseString;
+                        setOLEDPowerSaving = resultParseString;
                     }
                     else
                     {
-                        SetOledPowerSaving = result.Status.ToString();
+                        setOLEDPowerSaving = result.Status.ToString();
                     }
                 }
                 else
@@ -653,9 +653,9 @@ namespace Ixvevo.Bridge.Client.SDKs.PowerManagerSDK
             else
             {
                 // A connection failure is returned as text, not thrown.
-                SetOledPowerSaving = "failed to connect with result: " + con.ToString();
+                setOLEDPowerSaving = "failed to connect with result: " + con.ToString();
             }
-            return SetOledPowerSaving;
+            return setOLEDPowerSaving;
         }
 
         /// <summary>
