@@ -703,10 +703,7 @@ namespace Ixvevo.Bridge.Client.SDKs.PowerManagerSDK
                 // The connect code is passed through as the exception's status, so it is not mixed
                 // up with a service status.
                 string errorMsg = "failed to connect with result: " + con.ToString();
-                // This assignment has no effect because the next line throws.
-                setElpResult = false;
                 throw utilHelper.GenerateException("SetElp", errorMsg, null, con);
-
             }
             return setElpResult;
         }
